@@ -33,7 +33,10 @@ public class AchWordsForTime : GAchievement
 
         acumTimes[currentIdx] = avgTimePerWord;
         currentWords++;
-        
+        // Each word takes the next slot; the index wraps so the oldest entry is overwritten next.
+        currentIdx++;
+        if (currentIdx >= wordsCount) currentIdx = 0;
+
         // The mean is not checked until wordsCount words have been recorded.
         if (currentWords < wordsCount)
         {
@@ -51,11 +54,6 @@ public class AchWordsForTime : GAchievement
             completed = true;
             Save();
         }
-
-        // The index moves only after a full window; it wraps so the oldest entry is overwritten
-        // next.
-        currentIdx++;
-        if (currentIdx >= wordsCount) currentIdx = 0;
         return completed;
     }
 }

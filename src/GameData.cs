@@ -123,10 +123,15 @@ public class GameData
 		save ();
 	}
 	
+	/// <summary>
+	/// Keeps one entry per achievement id: the live achievement replaces a copy loaded for its id.
+	/// </summary>
 	public void UpdateAchievementAndSave(GAchievement ga){
-		if (!achievementsData.Contains (ga)){
-			//should be never reached, but for safe
+		int idx = achievementsData.FindIndex (p => p.id == ga.id);
+		if (idx < 0){
 			achievementsData.Add (ga);
+		} else {
+			achievementsData[idx] = ga;
 		}
 		save ();
 	}

@@ -130,6 +130,7 @@ public class MainGameLogic: MonoBehaviour, IGameLogic
     public void GameStart()
     {
         gameStarted = true;
+        gameTime = 0;
         trigFirstLetterPassed = false;
     }
 
@@ -229,16 +230,14 @@ public class MainGameLogic: MonoBehaviour, IGameLogic
             score = 0;
         gameData.currentScore += score;
         gameData.save();
-        // The timer stops here, but gameTime is never reset in this code, so it keeps growing
-        // across games.
+        // The timer stops here; GameStart sets it back to zero for the next word.
         gameStarted = false;
 
         AchievementManager.Instance.TriggerWordGuessed(wordId, GetWordById(wordId), gameTime, gameData.currentScore);
         GameLeaderboardSocial.Instance.app42SubmitScores(gameData.currentScore);
         Tracking.TrackEvent("game_won", null);
 
-        // Compares with the latest guess buffer size, not the whole word list.
-        if (gameData.wordsUnlocked.Count == guessBuffer.Count)
+        if (IsAllWordsAreGuessed())
         {
             Tracking.TrackEvent("game_finish_all", null);
         }
