@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the example does, each time as a new process would: every static of the game,
+/// the stand-ins and the example goes back to its first value. Each test gets its own PlayerPrefs file.
+/// </summary>
+static class Host
+{
+	static string prefs;
+
+	static void Fresh()
+	{
+		foreach (var t in new[] { typeof(GameManager), typeof(Engine), typeof(Program) }.SelectMany(a => a.Assembly.GetTypes())) {
+			if (t.ContainsGenericParameters || t.Name.Contains("<") || t == typeof(LocalWebServer)) continue;
+			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer == null) continue;
+			// Reflection won't run a type initializer twice; a call from IL does.
+			var rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t.Module, true);
+			var il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			rerun.Invoke(null, null);
+		}
+		PlayerPrefs.FilePath = prefs;
+		Program.Setup();
+	}
+
+	/// <summary>A first start: no saved progress; runs the first second.</summary>
+	public static void Start()
+	{
+		prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		Fresh();
+		Engine.LoadScene("Startup");
+		Engine.Run(1);
+	}
+
+	/// <summary>Quits and starts again on the same PlayerPrefs file.</summary>
+	public static void Restart()
+	{
+		Engine.Quit();
+		Fresh();
+		Engine.LoadScene("Startup");
+		Engine.Run(1);
+	}
+
+	/// <summary>Clicks the active object of that name, then runs the given seconds.</summary>
+	public static void Click(string name, float seconds = 2)
+	{
+		var go = GameObject.Find(name);
+		Assert.True(go != null && Engine.Click(go), "nothing to click named " + name);
+		Engine.Run(seconds);
+	}
+
+	public static string Text(string name)
+	{
+		var go = GameObject.Find(name);
+		return go == null ? null : go.GetComponent<Text>().text;
+	}
+
+	public static T Field<T>(object o, string name)
+	{
+		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+	}
+
+	public static T Find<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+}
