@@ -17,7 +17,8 @@ static class Host
 {
 	static string prefs;
 
-	static void Fresh()
+	/// <summary>Every static back to its first value; a new PlayerPrefs file unless kept.</summary>
+	public static void Fresh(bool keepPrefs)
 	{
 		foreach (var t in new[] { typeof(GameManager), typeof(Engine), typeof(Program) }.SelectMany(a => a.Assembly.GetTypes())) {
 			if (t.ContainsGenericParameters || t.Name.Contains("<") || t == typeof(LocalWebServer)) continue;
@@ -31,15 +32,15 @@ static class Host
 			il.Emit(OpCodes.Ret);
 			rerun.Invoke(null, null);
 		}
+		if (!keepPrefs) prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 		PlayerPrefs.FilePath = prefs;
-		Program.Setup();
 	}
 
-	/// <summary>A first start: no saved progress; runs the first second.</summary>
-	public static void Start()
+	/// <summary>Starts as the example does and runs the first second: a first start unless the prefs are kept.</summary>
+	public static void Start(bool keepPrefs = false)
 	{
-		prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-		Fresh();
+		Fresh(keepPrefs);
+		Program.Setup();
 		Engine.LoadScene("Startup");
 		Engine.Run(1);
 	}
@@ -48,9 +49,7 @@ static class Host
 	public static void Restart()
 	{
 		Engine.Quit();
-		Fresh();
-		Engine.LoadScene("Startup");
-		Engine.Run(1);
+		Start(true);
 	}
 
 	/// <summary>Clicks the active object of that name, then runs the given seconds.</summary>
