@@ -36,13 +36,17 @@ static class Host
 		PlayerPrefs.FilePath = prefs;
 	}
 
-	/// <summary>Starts as the example does and runs the first second: a first start unless the prefs are kept.</summary>
-	public static void Start(bool keepPrefs = false)
+	/// <summary>
+	/// Starts as the example does, then runs two seconds (the menu is shown): a first start unless the prefs are
+	/// kept. setup runs after the example's own.
+	/// </summary>
+	public static void Start(bool keepPrefs = false, Action setup = null)
 	{
 		Fresh(keepPrefs);
 		Program.Setup();
+		if (setup != null) setup();
 		Engine.LoadScene("Startup");
-		Engine.Run(1);
+		Engine.Run(2);
 	}
 
 	/// <summary>Quits and starts again on the same PlayerPrefs file.</summary>
