@@ -10,8 +10,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Starts the game as Unity would and plays it from typed lines: an object's name clicks it,
 /// "key K" presses a key, "gui LABEL" clicks a debug panel button, "push TEXT" delivers a push
-/// notification, "wait N" runs N seconds, "quit" quits. After each line two seconds of frames run
-/// (a page change takes that long) and what the screen shows is printed. The first argument, if any, is the PlayerPrefs file.
+/// notification, "wait N" runs N seconds, "quit" quits. After each line a second and a half of frames
+/// run (a page change takes that long) and what the screen shows is printed. The first argument, if any, is the PlayerPrefs file.
 /// </summary>
 public static class Program
 {
@@ -54,7 +54,7 @@ public static class Program
 				var go = GameObject.Find(line);
 				if (go == null || !Engine.Click(go)) output.WriteLine("nothing to click named " + line);
 			}
-			Engine.Run(2);
+			Engine.Run(1.5f);
 			Show(output);
 		}
 		Engine.Quit();
