@@ -17,7 +17,7 @@ public class ExampleTests
 		GameData.Instnace.save();
 		Host.Fresh(true);
 
-		var input = "btn_play\n" + string.Concat("PASWORD".Select(c => c + "\nconfirm\n")) + "btn_back\nbtn_news\nquit\n";
+		var input = "btn_play\n" + string.Concat("PASWORD".Select(c => c + "\nconfirm\n")) + "btn_share\nbtn_back\nbtn_news\nquit\n";
 		var output = new StringWriter();
 		var (stdin, stdout) = (Console.In, Console.Out);
 		Console.SetIn(new StringReader(input));
@@ -29,6 +29,7 @@ public class ExampleTests
 		Assert.Contains("  word: PASSWORD", shown);
 		Assert.Contains("tracked event game_won", shown);
 		Assert.Contains("tracked event game_finish_all", shown);
+		Assert.Contains("posted All passwords cracked! / I cracked every password, 720 points in all!", shown);
 		Assert.Contains("  news_title: World top list", shown);
 		Assert.Contains("  news_title: New words added", shown);
 		Assert.EndsWith("tracked session end" + Environment.NewLine, shown);

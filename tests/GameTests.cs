@@ -49,6 +49,12 @@ public class GameTests
 		Assert.Equal(10 * word.Length * 9, GameData.Instnace.currentScore);
 		Assert.Equal(MainGameLogic.Instance.wordsDescriptions[id], Host.Text("description"));
 		Assert.Contains("event game_won", FlurryAgent.Instance.Log);
+		Assert.Equal("Lightning", Host.Text("achievement"));
+		Host.Click("achievement", 0);
+		Assert.Equal("Lightning", Host.Text("cert_title"));
+		Host.Click("btn_share", 0);
+		Assert.Equal(string.Format("I cracked {0} for {1} points: 1 passwords cracked, {1} points in all.", word, 10 * word.Length * 9),
+			FB.Posts.Single()["linkDescription"]);
 		Engine.Run(1.9f);
 		Assert.Equal(word, Host.Text("word"));
 		Engine.Run(0.2f);

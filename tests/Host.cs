@@ -32,7 +32,10 @@ static class Host
 			il.Emit(OpCodes.Ret);
 			rerun.Invoke(null, null);
 		}
-		if (!keepPrefs) prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		if (!keepPrefs) {
+			if (prefs != null) File.Delete(prefs);
+			prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		}
 		PlayerPrefs.FilePath = prefs;
 	}
 

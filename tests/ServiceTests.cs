@@ -165,8 +165,9 @@ public class ServiceTests
 	public void ScreenshotKeysWritePngsPerDeviceAndLanguage()
 	{
 		Host.Start();
+		string root = Path.Combine(Path.GetTempPath(), "shots-" + System.Guid.NewGuid());
 		foreach (var key in new[] { "k", "b", "n" }) {
-			Application.dataPath = Path.Combine(Path.GetTempPath(), "shots-" + System.Guid.NewGuid());
+			Application.dataPath = Path.Combine(root, key);
 			Input.PressKey(key);
 			Engine.Run(5);
 			var files = Directory.GetFiles(Path.Combine(Application.dataPath, "screenshots"), "*.png", SearchOption.AllDirectories)
@@ -186,5 +187,6 @@ public class ServiceTests
 		Engine.Step();
 		Assert.Equal("de", LanguageManager.Instance.LoadedLanguage);
 		Assert.Equal("Spielen", Host.Text("btn_play"));
+		Directory.Delete(root, true);
 	}
 }
