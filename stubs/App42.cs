@@ -115,7 +115,6 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 			public int GetRank() { return rank; }
 		}
 
-		public string name;
 		public List<Score> scoreList = new List<Score>();
 		public int totalRecords;
 		public IList<Score> GetScoreList() { return scoreList; }
@@ -133,7 +132,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 		{
 			var score = new Game.Score { userName = userName, value = gameScore };
 			scores.Add(new KeyValuePair<string, Game.Score>(gameName, score));
-			callBack.OnSuccess(new Game { name = gameName, scoreList = { score }, totalRecords = scores.Count(s => s.Key == gameName) });
+			callBack.OnSuccess(new Game { scoreList = { score }, totalRecords = scores.Count(s => s.Key == gameName) });
 		}
 
 		/// <summary>Each user's best score, highest first, ranked from 1.</summary>
@@ -145,7 +144,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 				callBack.OnException(new App42Exception("No scores found for game " + gameName));
 				return;
 			}
-			var game = new Game { name = gameName, totalRecords = best.Count };
+			var game = new Game { totalRecords = best.Count };
 			for (int i = 0; i < best.Count; i++)
 				game.scoreList.Add(new Game.Score { userName = best[i].userName, value = best[i].value, rank = i + 1 });
 			callBack.OnSuccess(game);
@@ -233,11 +232,9 @@ namespace com.shephertz.app42.paas.sdk.csharp.shopping
 				public override string ToString() { return itemId + " " + name + " " + price + " " + url; }
 			}
 
-			public string name;
 			public IList<Item> itemList = new List<Item>();
 		}
 
-		public string name;
 		public IList<Category> categoryList = new List<Category>();
 	}
 
@@ -262,8 +259,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.shopping
 				callBack.OnException(new App42Exception("No items in " + catalogueName + "/" + categoryName));
 				return;
 			}
-			var category = new Catalogue.Category { name = categoryName, itemList = found };
-			callBack.OnSuccess(new Catalogue { name = catalogueName, categoryList = { category } });
+			var category = new Catalogue.Category { itemList = found };
+			callBack.OnSuccess(new Catalogue { categoryList = { category } });
 		}
 
 		public void GetItemsByCategory(string catalogueName, string categoryName, App42CallBack callBack)

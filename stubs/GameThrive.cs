@@ -7,13 +7,11 @@ public static class GameThrive
 	public delegate void NotificationReceived(string message, IDictionary<string, object> additionalData, bool isActive);
 
 	static NotificationReceived handler;
-	public static string AppId;
 	public static bool Registered;
 	public static Dictionary<string, string> Tags = new Dictionary<string, string>();
 
 	public static void Init(string appId, string googleProjectNumber, NotificationReceived inNotificationDelegate, bool autoRegister)
 	{
-		AppId = appId;
 		handler = inNotificationDelegate;
 	}
 

@@ -221,7 +221,6 @@ namespace UnityEngine
 			frame++;
 			now += FrameTime;
 			Time.deltaTime = FrameTime;
-			Time.time = (float)now;
 			Input.BeginFrame();
 			Http.Poll();
 			var live = Live.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();

@@ -13,7 +13,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float deltaTime, time;
+		public static float deltaTime;
 	}
 
 	public static class Debug
@@ -25,8 +25,8 @@ namespace UnityEngine
 		public static void LogError(object message) { Lines.Add("error: " + message); }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { English, German }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English }
 
 	public static class Application
 	{
@@ -139,7 +139,7 @@ namespace UnityEngine
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 	}
 
-	public enum KeyCode { B, K, L, N }
+	public enum KeyCode { B, L, N }
 
 	public static class Input
 	{
@@ -352,14 +352,13 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 
-	/// <summary>Renders counts the renders asked for; nothing is drawn.</summary>
+	/// <summary>Nothing is drawn.</summary>
 	public class Camera : Behaviour
 	{
 		public float depth;
 		public RenderTexture targetTexture;
 		public Rect pixelRect;
-		public int Renders;
-		public void Render() { Renders++; }
+		public void Render() { }
 	}
 }
 
