@@ -25,18 +25,6 @@ public class GameTests
 		foreach (char l in Letters.Where(c => !word.Contains(c)).Take(9)) Confirm(l);
 	}
 
-	/// <summary>Wins words through the game rules as the scene plays them, with a frame of play each.</summary>
-	static void WinWords(int count)
-	{
-		var logic = MainGameLogic.Instance;
-		for (int i = 0; i < count; i++) {
-			int id = logic.GetWordIdForGuess();
-			logic.GameStart();
-			Engine.Step();
-			logic.RegisterWin(id, 10);
-		}
-	}
-
 	[Fact]
 	public void WordIsWonByLetterButtonsAndConfirm()
 	{
@@ -115,11 +103,11 @@ public class GameTests
 	public void CompletedAchievementSurvivesTwoRestarts()
 	{
 		Host.Start();
-		WinWords(50);
+		Host.WinWords(50);
 		Assert.True(AchievementManager.Instance.IsAchievementCompleted(12));
 		Host.Restart();
 		Assert.False(AchievementManager.Instance.IsAchievementCompleted(13));
-		WinWords(150);
+		Host.WinWords(150);
 		Assert.True(AchievementManager.Instance.IsAchievementCompleted(13));
 		Host.Restart();
 		Assert.True(AchievementManager.Instance.IsAchievementCompleted(13));
@@ -160,9 +148,9 @@ public class GameTests
 	public void FinishAllIsTrackedWhenEveryWordIsGuessed()
 	{
 		Host.Start();
-		WinWords(21);
+		Host.WinWords(21);
 		Assert.DoesNotContain("event game_finish_all", FlurryAgent.Instance.Log);
-		WinWords(179);
+		Host.WinWords(179);
 		Assert.True(MainGameLogic.Instance.IsAllWordsAreGuessed());
 		Assert.Single(FlurryAgent.Instance.Log, "event game_finish_all");
 	}

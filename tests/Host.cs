@@ -67,6 +67,18 @@ static class Host
 		Engine.Run(seconds);
 	}
 
+	/// <summary>Wins words through the game rules as the scene plays them, with a frame of play each.</summary>
+	public static void WinWords(int count, int score = 10)
+	{
+		var logic = MainGameLogic.Instance;
+		for (int i = 0; i < count; i++) {
+			int id = logic.GetWordIdForGuess();
+			logic.GameStart();
+			Engine.Step();
+			logic.RegisterWin(id, score);
+		}
+	}
+
 	public static string Text(string name)
 	{
 		var go = GameObject.Find(name);

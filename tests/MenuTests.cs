@@ -62,9 +62,7 @@ public class MenuTests
 	{
 		Host.Start();
 		var data = GameData.Instnace;
-		MainGameLogic.Instance.GameStart();
-		Engine.Step();
-		MainGameLogic.Instance.RegisterWin(MainGameLogic.Instance.GetWordIdForGuess(), 5000);
+		Host.WinWords(1, 5000);
 		AchievementManager.Instance.TriggerFirstLetterCount(3);
 		data.tutorialComplited = true;
 		Host.Click("btn_options");

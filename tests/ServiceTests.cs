@@ -27,13 +27,7 @@ public class ServiceTests
 		Assert.Equal(64, Host.Find<RawImage>("user_icon").texture.width);
 
 		new com.shephertz.app42.paas.sdk.csharp.game.ScoreBoardService().SaveUserScore(GameSettings.App42GameName, "200", 900, new App42GameCb(o => { }));
-		var logic = MainGameLogic.Instance;
-		logic.GameStart();
-		Engine.Step();
-		logic.RegisterWin(logic.GetWordIdForGuess(), 500);
-		logic.GameStart();
-		Engine.Step();
-		logic.RegisterWin(logic.GetWordIdForGuess(), 700);
+		Host.WinWords(2, 600);
 		Host.Click("overlay_close");
 		Host.Click("back_top_20");
 		Host.Click("btn_top20");
