@@ -25,6 +25,8 @@ public class GameMechanic : MonoBehaviour {
 	private bool[] opened;
 	private int errorsCount;
 	private int wordScore;
+	private string wonWord;
+	private int wonScore;
 
 	void Start () {
 		gameLogic = MainGameLogic.Instance;
@@ -93,6 +95,8 @@ public class GameMechanic : MonoBehaviour {
 			// Example: a 6-letter word with 2 wrong letters scores 10 * 6 * 7 = 420.
 			wordScore = 10 * word.Length * (MAX_ERRORS - errorsCount);
 			gameLogic.RegisterWin (wordId, wordScore);
+			wonWord = word;
+			wonScore = wordScore;
 			FinishWord ();
 		} else if (errorsCount >= MAX_ERRORS) {
 			gameLogic.RegisterLoss (wordId);
@@ -128,8 +132,8 @@ public class GameMechanic : MonoBehaviour {
 	public void BtnShare () {
 		if (gameLogic.IsAllWordsAreGuessed ()) {
 			BasicFacebookSocial.Instance.ShareWinGame (gameLogic.GetCurrentScore ());
-		} else {
-			BasicFacebookSocial.Instance.ShareResult (word, gameLogic.GetGuessedWords (), wordScore, gameLogic.GetCurrentScore ());
+		} else if (wonWord != null) {
+			BasicFacebookSocial.Instance.ShareResult (wonWord, gameLogic.GetGuessedWords (), wonScore, gameLogic.GetCurrentScore ());
 		}
 	}
 }

@@ -32,6 +32,8 @@ public class GameTests
 		string word = Host.Field<string>(gm, "word");
 		int id = Host.Field<int>(gm, "wordId");
 		Assert.Equal(new string('_', word.Length), Host.Text("word"));
+		Host.Click("btn_share", 0);
+		Assert.Empty(FB.Posts);
 		foreach (char l in word.Distinct()) Confirm(l);
 		Assert.Equal(word, Host.Text("word"));
 		Assert.Equal(10 * word.Length * 9, GameData.Instnace.currentScore);
@@ -40,15 +42,15 @@ public class GameTests
 		Assert.Equal("Lightning", Host.Text("achievement"));
 		Host.Click("achievement", 0);
 		Assert.Equal("Lightning", Host.Text("cert_title"));
-		Host.Click("btn_share", 0);
-		Assert.Equal(string.Format("I cracked {0} for {1} points: 1 passwords cracked, {1} points in all.", word, 10 * word.Length * 9),
-			FB.Posts.Single()["linkDescription"]);
 		Engine.Run(1.9f);
 		Assert.Equal(word, Host.Text("word"));
 		Engine.Run(0.2f);
 		Assert.NotEqual(id, Host.Field<int>(gm, "wordId"));
 		Assert.DoesNotContain(Host.Text("word"), c => c != '_');
 		Assert.True(GameObject.Find("confirm").GetComponent<UnityEngine.UI.Button>().interactable);
+		Host.Click("btn_share", 0);
+		Assert.Equal(string.Format("I cracked {0} for {1} points: 1 passwords cracked, {1} points in all.", word, 10 * word.Length * 9),
+			FB.Posts.Single()["linkDescription"]);
 		Host.Restart();
 		Assert.Equal(new[] { id }, GameData.Instnace.wordsUnlocked);
 	}
