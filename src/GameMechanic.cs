@@ -24,7 +24,6 @@ public class GameMechanic : MonoBehaviour {
 	private string word;
 	private bool[] opened;
 	private int errorsCount;
-	private int wordScore;
 	private string wonWord;
 	private int wonScore;
 
@@ -44,7 +43,6 @@ public class GameMechanic : MonoBehaviour {
 		word = gameLogic.GetWordById (wordId);
 		opened = new bool[word.Length];
 		errorsCount = 0;
-		wordScore = 0;
 		gameLogic.GameStart ();
 
 		ShowWord ();
@@ -93,10 +91,10 @@ public class GameMechanic : MonoBehaviour {
 
 		if (System.Array.IndexOf (opened, false) < 0) {
 			// Example: a 6-letter word with 2 wrong letters scores 10 * 6 * 7 = 420.
-			wordScore = 10 * word.Length * (MAX_ERRORS - errorsCount);
-			gameLogic.RegisterWin (wordId, wordScore);
+			int score = 10 * word.Length * (MAX_ERRORS - errorsCount);
+			gameLogic.RegisterWin (wordId, score);
 			wonWord = word;
-			wonScore = wordScore;
+			wonScore = score;
 			FinishWord ();
 		} else if (errorsCount >= MAX_ERRORS) {
 			gameLogic.RegisterLoss (wordId);
