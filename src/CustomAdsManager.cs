@@ -30,7 +30,7 @@ public class CustomAdsManager : MonoBehaviour {
 			Debug.Log ("Ok - 2");
 			HTTPRequest request = new HTTPRequest(new System.Uri(items[0].url), (req, resp) =>
 			                                      {
-				if (resp.Data != null){
+				if (resp != null && resp.Data != null){
 					for (int i=0;i<items.Count;i++){
 						itemID.Add (items[i].itemId);
 						float price = System.Convert.ToSingle (items[i].price);
@@ -90,12 +90,13 @@ public class CustomAdsManager : MonoBehaviour {
 			LogLog.Log ("Got item: "+i);
 			HTTPRequest request = new HTTPRequest(new System.Uri(i.url), (req, resp) =>
 			                                      {
-				Texture2D tex = new Texture2D(0, 0, TextureFormat.RGBA32, false);
-				if (resp.Data != null){
-					
+				if (resp != null && resp.Data != null){
+					Texture2D tex = new Texture2D(0, 0, TextureFormat.RGBA32, false);
 					currentAdUri = i.name;
 					tex.LoadImage (resp.Data);
 					LogLog.Log ("Got texture size: "+tex.width+"x"+tex.height);
+					// The ad shown before is replaced, so its texture is released.
+					if (rawImage.texture != null) Destroy (rawImage.texture);
 					rawImage.texture = tex;
 					rawImage.gameObject.SetActive (true);
 					RectTransform rt = rawImage.GetComponent<RectTransform> ();

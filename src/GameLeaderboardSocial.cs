@@ -49,7 +49,7 @@ public class GameLeaderboardSocial : MonoBehaviour {
 	private StorageService storageService;			// storage service
 	private CatalogueService catalogueService;		// catalogue service, used for ads
 
-	public bool IsReady { get { return socialUser != null; } }
+	public bool IsReady { get { return socialUser != null && socialUser.facebookProfile != null; } }
 	public Social SocialUser { get { return socialUser; } }
 
 	/// <summary>
@@ -83,8 +83,8 @@ public class GameLeaderboardSocial : MonoBehaviour {
 		System.Net.ServicePointManager.DefaultConnectionLimit = 100;
 		System.Net.ServicePointManager.MaxServicePoints = 200;
 
-		// Cleared before initialisation so IsReady stays false until the link callback assigns a
-		// user.
+		// Cleared before initialisation so IsReady stays false until the profile callback assigns
+		// a user with a profile.
 		socialUser = null;
 		initApp42 ();
 	}

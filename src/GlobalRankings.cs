@@ -117,8 +117,7 @@ public class GlobalRankings : MonoBehaviour {
 		facebookLoginBtn.SetActive (false);
 
 		waitingObject.SetActive (true);
-		// Waits for the account link, not for the profile fetch. If the profile is still loading,
-		// facebookProfile on the next line can be null.
+		// Waits for the account link and the profile fetch, so facebookProfile below is set.
 		while(!GameLeaderboardSocial.Instance.IsReady) {	
 			yield return new WaitForSeconds(0.25f);
 			LogLog.Log("Waiting for ready social service");

@@ -65,6 +65,7 @@ public class MainGameLogic: MonoBehaviour, IGameLogic
 			Destroy(this.gameObject);
 			return;
 		}
+		instance = this;
 
         wordsList = new List<string>();
 	    wordsDescriptions = new List<string>();

@@ -7,7 +7,9 @@ public class StartupScript : MonoBehaviour {
         Application.targetFrameRate = 60;
         LogLog.Log ("Cap framerate to = " + Application.targetFrameRate);
         Tracking.StartTraking ();
-        // Tracking starts before the menu loads and stops when the app quits.
+        // Tracking starts before the menu loads and stops when the app quits; the object is kept
+        // across the load so its quit handler runs.
+        DontDestroyOnLoad (gameObject);
         Application.LoadLevel ("MainMenu");
     }
 

@@ -134,7 +134,8 @@ public class GameTests
 	public void EachWordIsTimedFromItsOwnStart()
 	{
 		Host.Start();
-		var logic = MainGameLogic.Instance;
+		var logic = new GameObject("logic").AddComponent<MainGameLogic>();
+		Assert.Same(logic, MainGameLogic.Instance);
 		int id = logic.GetWordIdForGuess();
 		logic.GameStart();
 		Engine.Run(60);
